@@ -1,0 +1,1 @@
+<%@ Application Inherits="opc_net.Global" %>
