@@ -1,0 +1,1 @@
+<%@ Page language="c#" Inherits="opc_net.services" AutoEventWireup="false" %>
