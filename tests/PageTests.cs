@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -102,6 +103,19 @@ namespace Tests
 			Assert.StartsWith("Could not find file \"" + config + "\"", page);
 			Assert.Contains("value=\"http://localhost\"", page);
 			Assert.Contains("d.add(0, -1, 'Address space');\ndocument.write(d);", page);
+		}
+
+		[Fact]
+		public void ClickedItemIsWatchedAndWrittenInTheBrowser()
+		{
+			string level = Regex.Match(site.Get("services.aspx?read"), "<id>3</id>\n<value>([^<]*)</value>").Groups[1].Value;
+			using (Process browser = Process.Start(Programs.Info("node", Path.Combine(Programs.Root, "tests/browser/watch.js") + " " + site.Url + " Level 77.5")))
+			{
+				string output = browser.StandardOutput.ReadToEnd();
+				browser.WaitForExit();
+				Assert.Matches("^name: Simulation.Tank.Level\nvalue: " + Regex.Escape(level) + "\ntype: System.Double\ntime: \\d\\d-\\d\\d-\\d{4} [0-9:.]+\n"
+					+ "quality: good\naccess: read/write\nwrite: S_OK\nshown: 77.5\n$", output);
+			}
 		}
 	}
 }
