@@ -37,9 +37,9 @@ namespace Tests
 			{
 				if (closeBox)
 					Assert.True(CloseBox(), "no message box");
-				string output = process.StandardOutput.ReadToEnd();
-				process.WaitForExit();
-				return output;
+				if (!process.WaitForExit(30000))
+					process.Kill();
+				return process.StandardOutput.ReadToEnd();
 			}
 		}
 
