@@ -33,8 +33,9 @@ function update(xml) {
 		var id = text(list[n], 'id');
 		items[id] = items[id] || {};
 		for (var f = 0; f < fields.length; f++) {
-			if (text(list[n], fields[f]) != null) {
-				items[id][fields[f]] = text(list[n], fields[f]);
+			var value = text(list[n], fields[f]);
+			if (value != null) {
+				items[id][fields[f]] = value;
 			}
 		}
 	}
