@@ -73,6 +73,8 @@ namespace Tests
 			Assert.Contains("<option selected=\"selected\" value=\"false\">polling</option>", page);
 			Assert.Contains("<option selected=\"selected\" value=\"5\">", page);
 			Assert.Contains("d.add(3, 2, 'Count', 'javascript:watch(\\'3\\', \\'0\\')');", page);
+			// an item without a dot, after an empty line, stands at the top of the tree
+			Assert.Contains("d.add(2, 0, 'Plain', 'javascript:watch(\\'2\\', \\'1\\')');", Post("index.aspx", "http://opc.example/da", "false", "5", "Simulation.Tank.Pump\r\n\r\nPlain", ""));
 		}
 
 		[Fact]
@@ -100,7 +102,7 @@ namespace Tests
 		{
 			File.Delete(config);
 			string page = site.Get("index.aspx");
-			Assert.StartsWith("Could not find file \"" + config + "\"", page);
+			Assert.StartsWith("Could not find file &quot;" + config + "&quot;<!DOCTYPE", page);
 			Assert.Contains("value=\"http://localhost\"", page);
 			Assert.Contains("d.add(0, -1, 'Address space');\ndocument.write(d);", page);
 		}

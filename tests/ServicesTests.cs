@@ -1,3 +1,4 @@
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -41,6 +42,11 @@ namespace Tests
 			Assert.Contains("<item>\n<id>3</id>\n<value>12.25</value>\n", site.Get("services.aspx?read"));
 			Assert.Contains("<status>E_FAIL</status>\n<error>The item Simulation.Clock.Second is read only.</error>",
 				site.Post("services.aspx?write", "name=Simulation.Clock.Second&value=3&type=System.Int32"));
+			Assert.Contains("<status>E_FAIL</status>\n<error>", site.Post("services.aspx?write", "name=Simulation.Tank.Level&value=abc&type=System.Double"));
+			site.Post("services.aspx?write", "name=Simulation.Line.Label&value=Fish+%26+Chips+%3C1%3E&type=System.String");
+			string read = site.Get("services.aspx?read");
+			site.Post("services.aspx?write", "name=Simulation.Line.Label&value=Line+1&type=System.String");
+			Assert.Contains("<item>\n<id>2</id>\n<value>Fish &amp; Chips &lt;1&gt;</value>\n", read);
 		}
 
 		[Fact]
@@ -50,6 +56,23 @@ namespace Tests
 			Assert.Contains("<item access=\"read only\">Simulation.Clock.Second</item>\n", properties);
 			Assert.Contains("<item access=\"read/write\">Simulation.Tank.Level</item>\n", properties);
 			Assert.Contains("<status>S_NULL</status>", site.Get("services.aspx"));
+		}
+
+		[Fact]
+		public void FailedServerCallsGiveTheirStatus()
+		{
+			string config = Path.Combine(site.Folder, "config.xml");
+			string original = File.ReadAllText(config);
+			File.WriteAllText(config, original.Replace("SAEAutomation.OPCSimDA.3.asmx", "Missing.asmx"));
+			try
+			{
+				Assert.Contains("<status>E_FAIL</status>\n<error>", site.Post("services.aspx?cancel", "sid=1"));
+				Assert.Contains("<status>E_FAIL</status>\n<error>", site.Get("services.aspx?property"));
+			}
+			finally
+			{
+				File.WriteAllText(config, original);
+			}
 		}
 	}
 }

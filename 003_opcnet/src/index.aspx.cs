@@ -47,6 +47,8 @@ namespace opc_net
 			int index = 1;
 			System.Collections.ArrayList folders = new ArrayList();
 			System.Collections.ArrayList hierarchy = new ArrayList();
+			XmlTextReader reader = null;
+			XmlTextReader tempReader = null;
 			
 			// set the default configuration
 			settings.xml = Server.MapPath("config.xml");				
@@ -63,7 +65,7 @@ namespace opc_net
 				}
 				
 				// get the XML configuration file
-				XmlTextReader reader = new XmlTextReader(settings.xml);
+				reader = new XmlTextReader(settings.xml);
 
 				while (reader.Read())
 				{
@@ -187,7 +189,7 @@ namespace opc_net
 						settings.items.Clear();
 						settings.description.Clear();
 
-						XmlTextReader tempReader = new XmlTextReader(xmlFile.PostedFile.InputStream);
+						tempReader = new XmlTextReader(xmlFile.PostedFile.InputStream);
 						tempReader.XmlResolver = null;
 						System.Collections.ArrayList tempFolders = new ArrayList();
 
@@ -275,7 +277,11 @@ namespace opc_net
 			}
 			catch (Exception exception)
 			{
-				Response.Write(exception.Message.ToString() + exception.StackTrace.ToString());
+				Response.Write(Server.HtmlEncode(exception.Message.ToString()));
+
+				// close the readers that the exception left open
+				if (reader != null) { reader.Close(); }
+				if (tempReader != null) { tempReader.Close(); }
 
 				// fallback in case of caught exception: use the hard-coded default values
 				settings.url = "http://localhost";
@@ -321,7 +327,7 @@ namespace opc_net
 					settingsItems.Text += "\n" + settings.items[i].ToString();
 				
 					fields = settings.items[i].ToString().Split('.');
-					lastFolder = settings.items[i].ToString().Substring(0, settings.items[i].ToString().LastIndexOf("."));
+					lastFolder = settings.items[i].ToString().Substring(0, Math.Max(0, settings.items[i].ToString().LastIndexOf(".")));
 					
 					lastFolder.TrimEnd('.');
 

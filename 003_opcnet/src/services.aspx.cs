@@ -7,6 +7,7 @@ using System.Web.SessionState;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Xml;
+using System.Security;
 using opc_net.opcService;
 
 namespace opc_net
@@ -121,7 +122,7 @@ namespace opc_net
 				if(errors.Length < 1 && redItemList.Items.Length > 0) {
 					// read successful
 					responseData += "<status>S_OK</status>\n";
-					responseData += "<subscription>" + subscriptionId + "</subscription>\n";
+					responseData += "<subscription>" + SecurityElement.Escape(subscriptionId) + "</subscription>\n";
 					for (int i=0; i < settings.items.Count; i++) {
 						opcService.SubscribeItemValue value = redItemList.Items[i] as opcService.SubscribeItemValue;
 						clientID = value.ItemValue.ClientItemHandle.ToString();
@@ -138,9 +139,9 @@ namespace opc_net
 						}
 						responseData += "<item>\n";
 						responseData += "<id>" + clientID + "</id>\n";
-						responseData += "<name>" + settings.items[i].ToString() + "</name>\n";
-						responseData += "<description>" + settings.description[i].ToString() + "</description>\n";
-						responseData += "<value>" + valueString + "</value>\n";
+						responseData += "<name>" + SecurityElement.Escape(settings.items[i].ToString()) + "</name>\n";
+						responseData += "<description>" + SecurityElement.Escape(settings.description[i].ToString()) + "</description>\n";
+						responseData += "<value>" + SecurityElement.Escape(valueString) + "</value>\n";
 						responseData += "<type>" + valueType + "</type>\n";
 						responseData += "<time>" + valueTime + "</time>\n";
 						responseData += "<quality>" + valueQuality + "</quality>\n";
@@ -149,11 +150,11 @@ namespace opc_net
 				} else {
 					// couldn't subscribe at all
 					responseData += "<status>E_INVALID</status>\n";
-					responseData += "<error>" + errors[0].Text.ToString() + "</error>\n"; }
+					responseData += "<error>" + SecurityElement.Escape(errors[0].Text.ToString()) + "</error>\n"; }
 			} catch(Exception e) {
 				// exception occured
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + e.Message.ToString() + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
 			}
 		}
 
@@ -195,7 +196,7 @@ namespace opc_net
 							}
 							responseData += "<item>\n";
 							responseData += "<id>" + clientID + "</id>\n";
-							responseData += "<value>" + valueString + "</value>\n";
+							responseData += "<value>" + SecurityElement.Escape(valueString) + "</value>\n";
 							responseData += "<time>" + valueTime + "</time>\n";
 							responseData += "<quality>" + valueQuality + "</quality>\n";
 							responseData += "</item>\n";
@@ -207,7 +208,7 @@ namespace opc_net
 				}
 			} catch(Exception e) {
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + e.Message.ToString() + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
 			}
 		}
 
@@ -216,8 +217,10 @@ namespace opc_net
 			string reply = null;
 			try {
 				opcServer.SubscriptionCancel(subscription, ref reply);
-			} finally {
 				responseData += "<status>S_OK</status>";
+			} catch(Exception e) {
+				responseData += "<status>E_FAIL</status>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
 			}
 		}
 
@@ -231,28 +234,28 @@ namespace opc_net
 			values[0].ItemName = iname;
 			values[0].ItemPath = "";
 			values[0].ClientItemHandle = "0";
-			switch(itype) {
-				case "System.Double": values[0].Value = System.Convert.ToDouble(ivalue); break;
-				case "System.Int64": values[0].Value = System.Convert.ToInt64(ivalue); break;
-				case "System.UInt64": values[0].Value = System.Convert.ToUInt64(ivalue); break;
-				case "System.Int32": values[0].Value = System.Convert.ToInt32(ivalue); break;
-				case "System.UInt32": values[0].Value = System.Convert.ToUInt32(ivalue); break;
-
-				case "System.Int16": values[0].Value = System.Convert.ToInt16(ivalue); break;
-				case "System.UInt16": values[0].Value = System.Convert.ToUInt16(ivalue); break;
-				case "System.Byte": values[0].Value = System.Convert.ToByte(ivalue); break;
-				case "System.SByte": values[0].Value = System.Convert.ToSByte(ivalue); break;
-				case "System.Boolean": values[0].Value =  System.Convert.ToBoolean(ivalue); break;
-				case "System.Char": values[0].Value =  System.Convert.ToChar(ivalue); break;
-				case "System.DateTime": values[0].Value = System.Convert.ToDateTime(ivalue); break;
-				case "System.Decimal": values[0].Value = System.Convert.ToDecimal(ivalue); break;
-				case "System.Single": values[0].Value = System.Convert.ToSingle(ivalue); break;
-				case "System.String": values[0].Value = System.Convert.ToString(ivalue); break;
-				default: values[0].Value =  System.Convert.ToString(ivalue); break;
-			}
-			list.Items[0] = values[0];
-
 			try {
+				switch(itype) {
+					case "System.Double": values[0].Value = System.Convert.ToDouble(ivalue); break;
+					case "System.Int64": values[0].Value = System.Convert.ToInt64(ivalue); break;
+					case "System.UInt64": values[0].Value = System.Convert.ToUInt64(ivalue); break;
+					case "System.Int32": values[0].Value = System.Convert.ToInt32(ivalue); break;
+					case "System.UInt32": values[0].Value = System.Convert.ToUInt32(ivalue); break;
+
+					case "System.Int16": values[0].Value = System.Convert.ToInt16(ivalue); break;
+					case "System.UInt16": values[0].Value = System.Convert.ToUInt16(ivalue); break;
+					case "System.Byte": values[0].Value = System.Convert.ToByte(ivalue); break;
+					case "System.SByte": values[0].Value = System.Convert.ToSByte(ivalue); break;
+					case "System.Boolean": values[0].Value =  System.Convert.ToBoolean(ivalue); break;
+					case "System.Char": values[0].Value =  System.Convert.ToChar(ivalue); break;
+					case "System.DateTime": values[0].Value = System.Convert.ToDateTime(ivalue); break;
+					case "System.Decimal": values[0].Value = System.Convert.ToDecimal(ivalue); break;
+					case "System.Single": values[0].Value = System.Convert.ToSingle(ivalue); break;
+					case "System.String": values[0].Value = System.Convert.ToString(ivalue); break;
+					default: values[0].Value =  System.Convert.ToString(ivalue); break;
+				}
+				list.Items[0] = values[0];
+
 				opcService.ReplyItemList redItemList = null;
 				reply = opcServer.Write(
 					reqOpt,													// request options (local id, client handle, ...)
@@ -263,13 +266,13 @@ namespace opc_net
 				);
 				if(errors.Length > 0) {
 					responseData += "<status>E_FAIL</status>\n";
-					responseData += "<error>" + errors[0].Text + "</error>\n";
+					responseData += "<error>" + SecurityElement.Escape(errors[0].Text) + "</error>\n";
 				} else {
 					responseData += "<status>S_OK</status>\n";
 				}
 			} catch(Exception e) {
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + e.Message.ToString() + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
 			}
 		}
 
@@ -318,12 +321,12 @@ namespace opc_net
 					}
 					responseData += "<item>\n";
 					responseData += "<id>" + clientID + "</id>\n";
-					responseData += "<value>" + valueString + "</value>\n";
+					responseData += "<value>" + SecurityElement.Escape(valueString) + "</value>\n";
 					if(connect) {
 						responseData += "<name>" +
-										settings.items[i]
+										SecurityElement.Escape(settings.items[i].ToString())
 										+ "</name>\n";
-						responseData +=  "<description>" + settings.description[i].ToString() + "</description>\n";
+						responseData +=  "<description>" + SecurityElement.Escape(settings.description[i].ToString()) + "</description>\n";
 						responseData += "<type>" + valueType + "</type>\n";
 						responseData += "<time>" + valueTime + "</time>\n";
 						responseData += "<quality>" + valueQuality + "</quality>\n";
@@ -332,7 +335,7 @@ namespace opc_net
 				}
 			} catch(Exception e) {
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + e.Message.ToString() + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
 			}
 		}
 
@@ -348,19 +351,19 @@ namespace opc_net
 				itemID[i].ItemPath = "";
 			}
 
-			reply = opcServer.GetProperties(
-				itemID,									// the requested IDs
-				propertyNames,							// the desired properties to return
-				null,									// no language ID supported
-				null,									// no client handle
-				"",										// item path -> see browse
-				false,									// don't return additional information like item path or name
-				true,									// return explicitly the item name (which must be known to client)
-				false,									// don't care about device time
-				out redItemList,						// properties for the item
-				out errors								// errors - if occured
-			);
 			try {
+				reply = opcServer.GetProperties(
+					itemID,									// the requested IDs
+					propertyNames,							// the desired properties to return
+					null,									// no language ID supported
+					null,									// no client handle
+					"",										// item path -> see browse
+					false,									// don't return additional information like item path or name
+					true,									// return explicitly the item name (which must be known to client)
+					false,									// don't care about device time
+					out redItemList,						// properties for the item
+					out errors								// errors - if occured
+				);
 				if(errors.Length < 1) {
 					responseData += "<status>S_OK</status>\n";
 					// handle the replies
@@ -376,15 +379,15 @@ namespace opc_net
 								case "readWritable": access = "read/write"; break;
 								default			 : access = "unknown"; break;
 							}
-							responseData += "<item access=\"" + access + "\">" + name.TrimEnd('.') + "</item>\n";
+							responseData += "<item access=\"" + access + "\">" + SecurityElement.Escape(name.TrimEnd('.')) + "</item>\n";
 						}
 					}
 				} else {
 					responseData += "<status>E_INVALID</status>\n";
-					responseData += "<error>" + errors[0].Text.ToString() + "</error>\n"; }
+					responseData += "<error>" + SecurityElement.Escape(errors[0].Text.ToString()) + "</error>\n"; }
 			} catch(Exception e) {
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + e.Message.ToString() + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
 			}
 		}
 
@@ -399,8 +402,9 @@ namespace opc_net
 
 			// read configuration file
 			opcServer.Url = "http://localhost";
+			System.Xml.XmlTextReader reader = null;
 			try {
-				System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(settings.xml);
+				reader = new System.Xml.XmlTextReader(settings.xml);
 				reader.XmlResolver = null;
 				while(reader.Read())
 				{
@@ -417,6 +421,7 @@ namespace opc_net
 				reader.Close();
 
 			} catch {
+				if(reader != null) { reader.Close(); }						// release config.xml after an error
 				opcServer.Url = "http://localhost";
 			}
 			SetRequestOptions();
