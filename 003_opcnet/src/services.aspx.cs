@@ -61,7 +61,6 @@ namespace opc_net
 			string nn = null;
 			string ss = null;
 			string ms = null;
-			string result = null;
 
 			if(oldTimeStamp.Day >=10) { dd = oldTimeStamp.Day.ToString(); } else { dd = "0" + oldTimeStamp.Day.ToString(); }
 			if(oldTimeStamp.Month >=10) { mm = oldTimeStamp.Month.ToString(); } else { mm = "0" + oldTimeStamp.Month.ToString(); }
@@ -76,14 +75,13 @@ namespace opc_net
 				if(oldTimeStamp.Millisecond < 10) { ms = "00" + oldTimeStamp.Millisecond.ToString(); } else { ms = "0" + oldTimeStamp.Millisecond.ToString(); }
 			}
 
-			result = dd + "-" + mm + "-" + yy + " " + hh + ":" + nn + ":" + ss + "." + ms;
-			return result;
+			return dd + "-" + mm + "-" + yy + " " + hh + ":" + nn + ":" + ss + "." + ms;
 		}
 
 		// handling OPC XML-DA services
 
 		protected void serviceSubscribe() {
-			opcService.SubscribeReplyItemList redItemList = null;
+			opcService.SubscribeReplyItemList replyItemList = null;
 			opcService.SubscribeRequestItemList reqItemList = new opcService.SubscribeRequestItemList();
 			reqItemList.Deadband = 0.0F;										// no filter
 			reqItemList.DeadbandSpecified = true;								// obey deadband setting
@@ -115,16 +113,16 @@ namespace opc_net
 					reqItemList,									// list of items to subscribe to
 					true,											// return values for items immediately
 					30000,										// minimum lifetime for the subscription is 30 seconds
-					out redItemList,								// sucessfully subscribed items
+					out replyItemList,								// sucessfully subscribed items
 					out errors,								// if errors occured ...
 					out subscriptionId						// the granted subscription ID
 				);
-				if(errors.Length < 1 && redItemList.Items.Length > 0) {
+				if(errors.Length < 1 && replyItemList.Items.Length > 0) {
 					// read successful
 					responseData += "<status>S_OK</status>\n";
 					responseData += "<subscription>" + SecurityElement.Escape(subscriptionId) + "</subscription>\n";
 					for (int i=0; i < settings.items.Count; i++) {
-						opcService.SubscribeItemValue value = redItemList.Items[i] as opcService.SubscribeItemValue;
+						opcService.SubscribeItemValue value = replyItemList.Items[i];
 						clientID = value.ItemValue.ClientItemHandle.ToString();
 						if(value.ItemValue.Value == null) {
 							valueString = "E_NULL";
@@ -154,13 +152,13 @@ namespace opc_net
 			} catch(Exception e) {
 				// exception occured
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message) + "</error>\n";
 			}
 		}
 
 		protected void serviceUpdateItems(string subscription) {
 			string[] cancelSubId = null;
-			opcService.SubscribePolledRefreshReplyItemList[] redItemList = null;
+			opcService.SubscribePolledRefreshReplyItemList[] replyItemList = null;
 			string[] sIDs = {subscription};
 			string valueString = null, valueTime = null, valueQuality = null;
 			string clientID = null;
@@ -175,15 +173,15 @@ namespace opc_net
 					0,														// ignored, since holdTime not set
 					false,													// wait for spare resources
 					out cancelSubId,							// return the sIDs whose order timed out
-					out redItemList,	// items in subscription with updated values
+					out replyItemList,	// items in subscription with updated values
 					out errors,								// if errors occured ...
 					out bufferOverflow 							// buffer overflow flag
 				);
 				if(cancelSubId.Length < 1) {
 					responseData += "<status>S_OK</status>\n";
-					if(redItemList.Length>0) {
-						for (int i=0; i < redItemList[0].Items.Length; i++) {
-							opcService.ItemValue value = redItemList[0].Items[i] as opcService.ItemValue;
+					if(replyItemList.Length>0) {
+						for (int i=0; i < replyItemList[0].Items.Length; i++) {
+							opcService.ItemValue value = replyItemList[0].Items[i];
 							clientID = value.ClientItemHandle.ToString();
 							if(value.Value == null) {
 								valueString = "E_NULL";
@@ -208,19 +206,19 @@ namespace opc_net
 				}
 			} catch(Exception e) {
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message) + "</error>\n";
 			}
 		}
 
 
 		private void serviceCancel(string subscription) {
-			string reply = null;
+			string clientRequestHandle = null;
 			try {
-				opcServer.SubscriptionCancel(subscription, ref reply);
+				opcServer.SubscriptionCancel(subscription, ref clientRequestHandle);
 				responseData += "<status>S_OK</status>";
 			} catch(Exception e) {
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message) + "</error>\n";
 			}
 		}
 
@@ -256,12 +254,12 @@ namespace opc_net
 				}
 				list.Items[0] = values[0];
 
-				opcService.ReplyItemList redItemList = null;
+				opcService.ReplyItemList replyItemList = null;
 				reply = opcServer.Write(
 					reqOpt,													// request options (local id, client handle, ...)
 					list,			// item values to write
 					false,													// we don't need the values back
-					out redItemList,								// confirmation about the write operation
+					out replyItemList,								// confirmation about the write operation
 					out errors								// list of errors
 				);
 				if(errors.Length > 0) {
@@ -272,13 +270,13 @@ namespace opc_net
 				}
 			} catch(Exception e) {
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message) + "</error>\n";
 			}
 		}
 
 
 		private void serviceReadItems(bool connect) {
-			opcService.ReplyItemList redItemList = null;
+			opcService.ReplyItemList replyItemList = null;
 			opcService.ReadRequestItem[] item = new opcService.ReadRequestItem[settings.items.Count];
 			opcService.ReadRequestItemList itemList = new opcService.ReadRequestItemList();
 			itemList.Items = new opcService.ReadRequestItem[settings.items.Count];
@@ -300,13 +298,13 @@ namespace opc_net
 				reply = opcServer.Read(
 					reqOpt,							// request options (local id, client handle, ...)
 					itemList,				// requested item (server array position starts at 0)
-					out redItemList,					// current value of item
+					out replyItemList,					// current value of item
 					out errors					// if errors occured ...
 				);
 				responseData += "<status>S_OK</status>\n";
 				if(connect) { responseData += "<subscription>READ</subscription>\n"; }
-				for(int i=0; i < redItemList.Items.Length; i++) {
-					opcService.ItemValue value = redItemList.Items[i] as opcService.ItemValue;
+				for(int i=0; i < replyItemList.Items.Length; i++) {
+					opcService.ItemValue value = replyItemList.Items[i];
 					clientID = value.ClientItemHandle.ToString();
 					if(value.Value == null) {
 						valueString = "E_NULL";
@@ -335,13 +333,13 @@ namespace opc_net
 				}
 			} catch(Exception e) {
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message) + "</error>\n";
 			}
 		}
 
 
 		private void serviceGetProperties() {
-			opcService.PropertyReplyList[] redItemList = null;
+			opcService.PropertyReplyList[] replyItemList = null;
 			XmlQualifiedName[] propertyNames = new XmlQualifiedName[1];
 			propertyNames[0] = new XmlQualifiedName("accessRights", null);					// get access rights property
 			opcService.ItemIdentifier[] itemID = new opcService.ItemIdentifier[settings.items.Count];
@@ -361,17 +359,17 @@ namespace opc_net
 					false,									// don't return additional information like item path or name
 					true,									// return explicitly the item name (which must be known to client)
 					false,									// don't care about device time
-					out redItemList,						// properties for the item
+					out replyItemList,						// properties for the item
 					out errors								// errors - if occured
 				);
 				if(errors.Length < 1) {
 					responseData += "<status>S_OK</status>\n";
 					// handle the replies
-					foreach(opcService.PropertyReplyList list in redItemList) {
+					foreach(opcService.PropertyReplyList list in replyItemList) {
 						foreach(opcService.ItemProperty itemProperty in list.Properties) {
 							// we're only interested into the item name here!
-							string regexp = "AccessRights";
-							string name = itemProperty.ItemName.TrimEnd(regexp.ToCharArray());
+							string suffix = "AccessRights";
+							string name = itemProperty.ItemName.TrimEnd(suffix.ToCharArray());
 							string access = null;
 							switch(itemProperty.Value.ToString()) {
 								case "readable"   : access = "read only"; break;
@@ -387,7 +385,7 @@ namespace opc_net
 					responseData += "<error>" + SecurityElement.Escape(errors[0].Text.ToString()) + "</error>\n"; }
 			} catch(Exception e) {
 				responseData += "<status>E_FAIL</status>\n";
-				responseData += "<error>" + SecurityElement.Escape(e.Message.ToString()) + "</error>\n";
+				responseData += "<error>" + SecurityElement.Escape(e.Message) + "</error>\n";
 			}
 		}
 
