@@ -74,7 +74,7 @@ namespace opc_net
 						switch (reader.LocalName)
 						{
 							case ("ServiceURL"):
-								settings.url = reader.ReadString().ToString();
+								settings.url = reader.ReadString();
 
 								break;
 
@@ -112,7 +112,7 @@ namespace opc_net
 				reader.Close();
 				
 				// did the user submit the settings form?
-				if (IsPostBack && (debug.Value.ToString() != "true"))
+				if (IsPostBack && (debug.Value != "true"))
 				{
 					// store the new configuration in XML or read the uploaded configuration?
 					if (xmlFile.PostedFile.ContentLength < 1)
@@ -120,7 +120,7 @@ namespace opc_net
 						ArrayList tempItems = null;
 						System.Xml.XmlTextWriter writer = null;
 
-						tempItems = new ArrayList(settingsItems.Text.Trim().ToString().Split('\n'));
+						tempItems = new ArrayList(settingsItems.Text.Trim().Split('\n'));
 						writer = new XmlTextWriter(settings.xml, Encoding.UTF8);
 
 						writer.Formatting = System.Xml.Formatting.Indented;
@@ -131,21 +131,21 @@ namespace opc_net
 
 						// write the service url
 						writer.WriteStartElement("ServiceURL");
-						writer.WriteString(settingsUrl.Text.ToString());
+						writer.WriteString(settingsUrl.Text);
 						writer.WriteEndElement();
 
-						settings.url = settingsUrl.Text.ToString();
+						settings.url = settingsUrl.Text;
 
 						// write the service update rate
 						writer.WriteStartElement("UpdateRate");
-						writer.WriteString(settingsRate.SelectedValue.ToString());
+						writer.WriteString(settingsRate.SelectedValue);
 						writer.WriteEndElement();
 
-						settings.rate = Convert.ToInt16(settingsRate.SelectedValue.ToString());
+						settings.rate = Convert.ToInt16(settingsRate.SelectedValue);
 
 						// write the service view mode: subscription or polling?
 						writer.WriteStartElement("UseSubscription");
-						if (settingsMode.SelectedValue.ToString() == "true")
+						if (settingsMode.SelectedValue == "true")
 						{
 							writer.WriteString("true");
 							settings.subscribe = true;
@@ -169,11 +169,11 @@ namespace opc_net
 						foreach(string tempItem in tempItems)
 						{
 							writer.WriteStartElement("Item");
-							writer.WriteAttributeString("Name", tempItem.Trim().ToString());
+							writer.WriteAttributeString("Name", tempItem.Trim());
 							writer.WriteAttributeString("Description", "");
 							writer.WriteEndElement();
 
-							settings.items.Add(tempItem.Trim().ToString());
+							settings.items.Add(tempItem.Trim());
 							settings.description.Add("");
 						}
 
@@ -241,7 +241,7 @@ namespace opc_net
 
 						// write the service url
 						writer.WriteStartElement("ServiceURL");
-						writer.WriteString(settings.url.ToString());
+						writer.WriteString(settings.url);
 						writer.WriteEndElement();
 
 						// write the service update rate
@@ -277,7 +277,7 @@ namespace opc_net
 			}
 			catch (Exception exception)
 			{
-				Response.Write(Server.HtmlEncode(exception.Message.ToString()));
+				Response.Write(Server.HtmlEncode(exception.Message));
 
 				// close the readers that the exception left open
 				if (reader != null) { reader.Close(); }
@@ -293,7 +293,7 @@ namespace opc_net
 			finally
 			{
 				// set the forms configuration values
-				settingsUrl.Text = settings.url.ToString();
+				settingsUrl.Text = settings.url;
 				settingsRate.SelectedIndex = 0;
 
 				for (int i = 0; i < settingsRate.Items.Count; i++)
