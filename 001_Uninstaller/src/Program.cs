@@ -9,11 +9,11 @@ namespace Uninstaller
     {
         static void Main(string[] args)
         {
-            AssemblyTitleAttribute ExeTitle1 = null;
+            AssemblyTitleAttribute assemblyTitle = null;
 
             try
             {
-                ExeTitle1 = (AssemblyTitleAttribute)Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), false)[0];
+                assemblyTitle = (AssemblyTitleAttribute)Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), false)[0];
 
                 RegistryKey key;
                 key = Registry.LocalMachine;
@@ -36,7 +36,7 @@ namespace Uninstaller
             catch
             {
                 System.Windows.Forms.MessageBox.Show("Could not uninstall. Make sure "
-                    + ExeTitle1.Title + " is installed correctly!", ExeTitle1.Title,
+                    + assemblyTitle.Title + " is installed correctly!", assemblyTitle.Title,
                     System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
