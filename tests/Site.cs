@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Tests
 {
-	// The site on its own copy of 003_opcnet/src and a free port, started with the README's command
-	// (003_opcnet/start-site); its config files point at the OPC server stand-in on that port.
+	// The site on its own copy of opc_net and a free port, started with the README's command
+	// (start-site); its config files point at the OPC server stand-in on that port.
 	public class Site : IDisposable
 	{
 		public readonly string Folder = Path.Combine(Programs.TempDir(), "opcnet");
@@ -22,11 +22,11 @@ namespace Tests
 			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
 			listener.Stop();
 			Url = "http://localhost:" + port + "/opcnet/";
-			Copy(Path.Combine(Programs.Root, "003_opcnet/src"), Folder);
+			Copy(Path.Combine(Programs.Root, "opc_net"), Folder);
 			foreach (string config in Directory.GetFiles(Folder, "config.xml", SearchOption.AllDirectories))
 				File.WriteAllText(config, File.ReadAllText(config).Replace("http://localhost/opcnet/", Url));
 
-			ProcessStartInfo info = new ProcessStartInfo(Path.Combine(Programs.Root, "003_opcnet/start-site"));
+			ProcessStartInfo info = new ProcessStartInfo(Path.Combine(Programs.Root, "start-site"));
 			info.UseShellExecute = false;
 			info.EnvironmentVariables["PORT"] = port.ToString();
 			info.EnvironmentVariables["SITE"] = Folder;
