@@ -1,4 +1,4 @@
-// J14 in headless Chromium: opens <site>index.aspx, clicks <item> in the tree, prints what the page shows,
+// The page's script in headless Chromium: opens <site>index.aspx, clicks <item> in the tree, prints what the page shows,
 // writes <value> and waits until the page shows it after a refresh.
 const { chromium } = require('playwright-core');
 const [site, item, value] = process.argv.slice(2);
